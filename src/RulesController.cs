@@ -21,7 +21,7 @@ public class RulesController : MonoBehaviour
     public GameController gC;
 
     // Use this for initialization
-    void Start()
+    void Awake()
     {
         anim1 = text1.GetComponent<Animator>();
         anim2 = text2.GetComponent<Animator>();
@@ -93,10 +93,6 @@ public class RulesController : MonoBehaviour
         deck2.gameObject.active = false;
     }
 
-    /// <summary>
-    /// OnEnable runs before Start on first activation, when anim1 to anim3 are not assigned yet, so
-    /// these calls depend on Start having run once before.
-    /// </summary>
     void OnEnable()
     {
         text1.gameObject.active = true;
@@ -104,9 +100,8 @@ public class RulesController : MonoBehaviour
         text3.gameObject.active = true;
 
         nextButton.gameObject.active = true;
-        // Shown here although page one hides it; BackRule hides it again on return to the first
-        // page.
-        backButton.gameObject.active = true;
+        // Page one hides Back; NextRule shows it from the second page on.
+        backButton.gameObject.active = false;
 
         deck1.gameObject.active = true;
         deck2.gameObject.active = true;
