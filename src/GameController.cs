@@ -451,10 +451,17 @@ public class GameController : MonoBehaviour
         audioSourceFX.clip = smokeExplosionClip;
         audioSourceFX.Play();
         // Demo cards are removed and the decks re-dealt so the game starts from a fresh deal.
+        // An open demo race and a pending pile clear are dropped with them.
         foreach (GameObject card in cardsToDestroy)
         {
             Destroy(card);
         }
+        cardsToDestroy.Clear();
+        destroyTheCards = false;
+        timeBeforeDestroy = timeBeforeDestroyHolder;
+        sameCard = false;
+        playerOneWonTheWar = false;
+        playerTwoWonTheWar = false;
         playerOneDeck.ResetDeck();
         playerTwoDeck.ResetDeck();
         middleDeck.ResetDeck();
@@ -486,7 +493,7 @@ public class GameController : MonoBehaviour
                 playerOneDrawDeck.image.color = Color.white;
                 playerTwoDrawDeck.image.color = Color.white;
             }
-            if (playerOneTurnToDraw)
+            else if (playerOneTurnToDraw)
             {
                 playerOneDrawDeck.image.color = Color.Lerp(Color.white, closeToWhite, Mathf.PingPong(Time.time, 1));
                 playerTwoDrawDeck.image.color = Color.white;
@@ -533,6 +540,9 @@ public class GameController : MonoBehaviour
         rulesUI.active = true;
         rulesUI.GetComponentInChildren<RulesController>().enabled = true;
         // The deal gives cards to the walkthrough and the demo, with gameStarted false.
+        playerOneDeck.ResetDeck();
+        playerTwoDeck.ResetDeck();
+        middleDeck.ResetDeck();
         DealTheCards();
         gameStarted = false;
         cameraAnimator.SetBool("InRules", true);
@@ -557,7 +567,10 @@ public class GameController : MonoBehaviour
     {
         menuUI.active = true;
         destroyTheCards = true;
-        // Decks are not reset first, so this deal adds to the cards the players already hold.
+        // Decks are reset first, so the players hold a single fresh deal.
+        playerOneDeck.ResetDeck();
+        playerTwoDeck.ResetDeck();
+        middleDeck.ResetDeck();
         DealTheCards();
         // gameStarted is set true so the demo stops while the menu shows.
         gameStarted = true;

@@ -72,7 +72,9 @@ public class GameTests
     [Fact]
     public void PlayDealsAfreshAndOpensPlayerOnesTurn()
     {
-        Engine.Run(1.5f);
+        Stack(gc.playerOneDeck, new[] { 8, 20 });
+        Stack(gc.playerTwoDeck, new[] { 9, 28 });
+        Engine.Run(3.1f);
         Assert.Null(Table.Press("Play"));
         Assert.True(gc.gameUI.activeInHierarchy);
         Assert.False(gc.menuUI.activeInHierarchy);
@@ -84,6 +86,16 @@ public class GameTests
         Assert.Equal("Draw2 is disabled", Table.Press("Draw2"));
         Assert.Null(Table.Press("Draw1"));
         Assert.Equal(27, gc.playerOneDeck.deck.Count);
+        Engine.Run(0.5f);
+        Table.Press("Draw2");
+        Assert.Equal(27, gc.playerTwoDeck.deck.Count);
+
+        Table.Press("Menu");
+        Assert.Null(Table.Press("Play"));
+        Draw("Draw1");
+        Engine.Run(1f);
+        Assert.Equal(27, gc.playerOneDeck.deck.Count);
+        Assert.Single(Table.Cards());
     }
 
     [Fact]
