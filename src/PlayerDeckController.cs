@@ -27,9 +27,9 @@ public class PlayerDeckController : MonoBehaviour
         LastCard();
     }
 
-    public void AddCard(int gO)
+    public void AddCard(int card)
     {
-        deck.Enqueue(gO);
+        deck.Enqueue(card);
     }
 
     /// <summary>
@@ -38,10 +38,10 @@ public class PlayerDeckController : MonoBehaviour
     /// </summary>
     public int Draw()
     {
-        int m = deck.Dequeue();
-        Debug.Log("Player number "+playerNumber+ " drew the card - "+m);
+        int card = deck.Dequeue();
+        Debug.Log("Player number "+playerNumber+ " drew the card - "+card);
         UpdateDeckSizeUI();
-        return m;
+        return card;
     }
 
     public void UpdateDeckSizeUI()
